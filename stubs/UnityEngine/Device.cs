@@ -1,0 +1,128 @@
+// Stand-in for the parts of Unity that reach the device and the editor (Input, Debug, sound,
+// vibration, URLs, sprites, the Inspector's attributes); not the real library. What a phone would
+// play, shake or open is printed as one line on standard output, e.g. "[sound] knife-click".
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        E = 101,
+        W = 119
+    }
+
+    public static class Input
+    {
+        internal static bool pendingTap;
+        internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
+        private static bool tap;
+        private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && tap;
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keys.Contains(key);
+        }
+
+        /// <summary>
+        /// What the runner was told of before this frame holds for this frame only.
+        /// </summary>
+        internal static void Latch()
+        {
+            tap = pendingTap;
+            pendingTap = false;
+            keys.Clear();
+            keys.UnionWith(pendingKeys);
+            pendingKeys.Clear();
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message)
+        {
+            Console.Error.WriteLine(message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Console.Error.WriteLine("warning: " + message);
+        }
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate()
+        {
+            Console.WriteLine("[vibrate]");
+        }
+    }
+
+    public static class Application
+    {
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("[open] " + url);
+        }
+    }
+
+    /// <summary>
+    /// Art is not shipped: a sprite is a name.
+    /// </summary>
+    public class Sprite : Object
+    {
+    }
+
+    public class SpriteRenderer : Component
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public void Play()
+        {
+            Console.WriteLine("[sound] " + gameObject.name);
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SpaceAttribute : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
+}
