@@ -72,15 +72,13 @@ public class GameSettingsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs after SetAdsNon and overwrites adsActive, so with no "BuyVip" key ads stay on even
-    /// after "AdsNon" has been bought.
+    /// Runs after SetAdsNon: VIP turns ads off; otherwise adsActive stays as SetAdsNon set it.
     /// </summary>
     public void SetVip()
     {
         if (!PlayerPrefs.HasKey("BuyVip"))
         {
             vipActive = true;
-            adsActive = true;
         }
         else
         {

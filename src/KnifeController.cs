@@ -105,7 +105,8 @@ public class KnifeController : MonoBehaviour
             particleKnifeOnKnife.SetActive(true);
 
             MeinMenuController.RestartGameAction?.Invoke();
-            Handheld.Vibrate();
+            if (GameSettingsController.vibroActive)
+                Handheld.Vibrate();
         }
     }
 

@@ -215,9 +215,8 @@ public class PizzaRotation : MonoBehaviour
         {
             GameObject nKnifeObject = Instantiate(knifeObject, spaunKnifeOnPizza[knife[i].knifeNumber]);
             nKnifeObject.transform.localScale = new Vector3(0.75f, 0.75f, 1f);
-            // The knife is moved under spawnKnifeOnPizza[i] even though it was spawned at
-            // knifeNumber. Because worldPositionStays is true, it keeps its spawned position.
-            nKnifeObject.transform.SetParent(spaunKnifeOnPizza[i]);
+            // Stays under its own spawn point; worldPositionStays keeps its spawned position.
+            nKnifeObject.transform.SetParent(spaunKnifeOnPizza[knife[i].knifeNumber]);
             KnifeController knifeController = nKnifeObject.GetComponent<KnifeController>();
             knifeController.ChangeCollider();
             knifeController.isActive = false;
