@@ -97,7 +97,7 @@ namespace UnityEngine
                 {
                     rb.velocity += gravity * rb.gravityScale * step;
                 }
-                if (rb.bodyType != RigidbodyType2D.Static)
+                if (rb.bodyType != RigidbodyType2D.Static && (rb.velocity.x != 0f || rb.velocity.y != 0f))
                 {
                     rb.transform.position += (Vector3)(rb.velocity * step);
                 }
