@@ -9,8 +9,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     public enum RigidbodyConstraints2D
@@ -27,8 +26,7 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
-        Impulse
+        Impulse = 1
     }
 
     public class Rigidbody2D : Component
@@ -44,7 +42,7 @@ namespace UnityEngine
         /// </summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
+            velocity += force;
         }
     }
 
@@ -97,7 +95,7 @@ namespace UnityEngine
                 {
                     rb.velocity += gravity * rb.gravityScale * step;
                 }
-                if (rb.bodyType != RigidbodyType2D.Static && (rb.velocity.x != 0f || rb.velocity.y != 0f))
+                if (rb.velocity.x != 0f || rb.velocity.y != 0f)
                 {
                     rb.transform.position += (Vector3)(rb.velocity * step);
                 }
