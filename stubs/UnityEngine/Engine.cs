@@ -61,13 +61,7 @@ namespace UnityEngine
                 mb.started = true;
                 Send(mb, "Start");
             }
-            foreach (MonoBehaviour mb in Behaviours().Where(b => b.started))
-            {
-                if (IsLive(mb))
-                {
-                    Send(mb, "Update");
-                }
-            }
+            SendToStarted("Update");
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (!c.afterFixed && c.frame < frame && time >= c.resumeAt - 1e-6 && coroutines.Contains(c))
@@ -75,8 +69,9 @@ namespace UnityEngine
                     Step(c);
                 }
             }
-            var due = destroys.FindAll(d => time >= d.due - 1e-6);
-            destroys.RemoveAll(d => time >= d.due - 1e-6);
+            Predicate<(Object obj, double due)> isDue = d => time >= d.due - 1e-6;
+            var due = destroys.FindAll(isDue);
+            destroys.RemoveAll(isDue);
             foreach (var d in due)
             {
                 DestroyNow(d.obj);
@@ -87,19 +82,27 @@ namespace UnityEngine
 
         private static void FixedStep()
         {
-            foreach (MonoBehaviour mb in Behaviours().Where(b => b.started))
-            {
-                if (IsLive(mb))
-                {
-                    Send(mb, "FixedUpdate");
-                }
-            }
+            SendToStarted("FixedUpdate");
             Physics2D.Simulate(Time.fixedDeltaTime);
             foreach (Coroutine c in coroutines.Where(c => c.afterFixed).ToArray())
             {
                 if (coroutines.Contains(c))
                 {
                     Step(c);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Update and FixedUpdate: only for behaviours that have had their Start.
+        /// </summary>
+        private static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour mb in Behaviours().Where(b => b.started))
+            {
+                if (IsLive(mb))
+                {
+                    Send(mb, message);
                 }
             }
         }
@@ -256,9 +259,10 @@ namespace UnityEngine
 
         /// <summary>
         /// Instantiate: copies the object with its children and components; references inside the
-        /// copied hierarchy point to the copy. An active copy wakes at once.
+        /// copied hierarchy point to the copy. Without a parent the copy takes the given world pose,
+        /// under one it keeps the original's local pose. An active copy wakes at once.
         /// </summary>
-        internal static T Clone<T>(T original, Transform parent, bool worldPose, Vector3 position, Quaternion rotation) where T : Object
+        internal static T Clone<T>(T original, Transform parent, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -270,7 +274,7 @@ namespace UnityEngine
                     Serialization.CopyFields(from, (Component)pair.Value, map);
                 }
             }
-            if (worldPose)
+            if (parent is null)
             {
                 copy.transform.position = position;
                 copy.transform.localAngle = rotation.z;

@@ -48,12 +48,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return Engine.Clone(original, parent, false, default, default);
+            return Engine.Clone(original, parent, default, default);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Engine.Clone(original, null, true, position, rotation);
+            return Engine.Clone(original, null, position, rotation);
         }
 
         public static void Destroy(Object obj)
