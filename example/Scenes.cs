@@ -175,7 +175,7 @@ public static class Scenes
         GameObject startMenu = Ui("StartMenu", canvas);
         var bestKnife = Label("best-knife", startMenu, "");
         var bestLevel = Label("best-level", startMenu, "");
-        Btn("play", startMenu, null, menu.DisableStartGamePanel, gameController.StartGame);
+        Btn("play", startMenu, null, menu.DisableStartGamePanel, gameController.RestartGame);
         Btn("tomatoes-ad", startMenu, null, ads.ShoweReverdAdsForTomatoes);
         Btn("leaderboard", startMenu, null, player.ShoweLearderBoard);
         GameObject gift = Ui("Gift", startMenu);
@@ -227,7 +227,7 @@ public static class Scenes
         var knivesText = Label("knives", restart, "");
         var levelText = Label("level", restart, "");
         Btn("restart", restart, null, gameController.RestartGame, menu.RestartGame);
-        Btn("home", restart, null, gameController.RestartGame, menu.EnableStartGamePanel);
+        Btn("home", restart, null, menu.EnableStartGamePanel);
         var continueButton = Btn("continue", restart, null, ads.ShoweReverdVideo);
 
         Set(player, new { tomatosCountText = tomatoCount, knifeCountForBoardCount = bestKnife, stageCountText = bestLevel });

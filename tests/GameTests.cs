@@ -97,9 +97,13 @@ public class GameTests : IDisposable
     [Fact]
     public void AKnifeThroughATomatoAddsItsTomatoes()
     {
-        LevelNumber.LevelNumberStatic = 3;
         Load(1);
         Do("click play");
+        for (int level = 1; level <= 3; level++)
+        {
+            WinLevel();
+            Engine.Run(2.2f);
+        }
         TomatosController tomato = LevelNumber.TomatosList[0];
         TapWhen(() => Math.Abs(Ahead(tomato)) < 4f);
         Engine.Run(1f);
@@ -183,7 +187,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void RestartAfterALossBeginsAgainAtLevelOne()
+    public void RestartOrHomeAfterALossBeginsAgainAtLevelOne()
     {
         Load(1);
         Do("click play");
@@ -202,6 +206,17 @@ public class GameTests : IDisposable
         Assert.Equal("point-on", Sprite("level1"));
         Assert.All(Host.Find("KnifePanel").transform.children, k => Assert.Equal(Color.white, k.GetComponent<Image>().color));
         Assert.Equal(4, Host.Find("KnifePanel").transform.children.Count);
+
+        Lose();
+        Do("click home");
+        Assert.True(Shown("StartMenu"));
+        Do("click play");
+        Assert.Single(LevelNumber.knifeControllersInPizza, k => k.isActive);
+        Assert.Empty(Stuck());
+        Assert.Equal("point-on", Sprite("level1"));
+        Throw();
+        Assert.Single(Stuck());
+        Assert.False(Shown("Restart"));
     }
 
     [Fact]
