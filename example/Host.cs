@@ -75,6 +75,7 @@ public static class Host
         {
             return name + " is off\n";
         }
+        Engine.StartNew();
         foreach (Action call in entry.calls)
         {
             try

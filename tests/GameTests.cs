@@ -189,8 +189,10 @@ public class GameTests : IDisposable
     [Fact]
     public void RestartOrHomeAfterALossBeginsAgainAtLevelOne()
     {
-        Load(1);
+        Load(0);
+        Do("click load");
         Do("click play");
+        Assert.Equal("point-on", Sprite("level1"));
         WinLevel();
         Engine.Run(2.2f);
         Lose();

@@ -56,11 +56,7 @@ namespace UnityEngine
             {
                 FixedStep();
             }
-            foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started && IsLive(b)))
-            {
-                mb.started = true;
-                Send(mb, "Start");
-            }
+            StartNew();
             SendToStarted("Update");
             foreach (Coroutine c in coroutines.ToArray())
             {
@@ -78,6 +74,19 @@ namespace UnityEngine
             }
             SceneManager.LoadPending();
             components.RemoveAll(c => c.destroyed);
+        }
+
+        /// <summary>
+        /// Start for the behaviours that have not had it: in Unity before any input of the frame
+        /// reaches them, so also before a button's press.
+        /// </summary>
+        internal static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started && IsLive(b)))
+            {
+                mb.started = true;
+                Send(mb, "Start");
+            }
         }
 
         private static void FixedStep()
