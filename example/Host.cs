@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using GoogleMobileAds.Api;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -39,27 +38,32 @@ public static class Host
                 Engine.Tap();
                 Engine.Frame();
                 break;
-            case "drag":
-                output = Drag(float.Parse(argument, CultureInfo.InvariantCulture));
+            case "drag" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float dx):
+                output = Drag(dx);
                 break;
-            case "key":
-                Engine.Key(Enum.Parse<KeyCode>(argument, true));
+            case "key" when Enum.TryParse(argument, true, out KeyCode key) && Enum.IsDefined(key):
+                Engine.Key(key);
                 Engine.Frame();
                 break;
+            case "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Engine.Run(seconds);
+                break;
+            case "drag":
             case "wait":
-                Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                Engine.Frame();
+                output = words[0] + " needs a number, not \"" + argument + "\"\n";
+                break;
+            case "key":
+                Engine.Frame();
+                output = "key needs one of " + string.Join(", ", Enum.GetNames<KeyCode>()) + ", not \"" + argument + "\"\n";
                 break;
             case "show":
                 Engine.Frame();
                 output = Show(argument);
                 break;
-            case "scene":
-                SceneManager.LoadSceneAsync(int.Parse(argument));
-                Engine.Frame();
-                break;
             default:
                 Engine.Frame();
-                output = "commands: click NAME, tap, drag DX, key K, wait S, show [NAME], scene N, quit\n";
+                output = "commands: click NAME, tap, drag DX, key K, wait S, show [NAME], quit\n";
                 break;
         }
         return output;

@@ -3,14 +3,21 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Starts the game at build index 0 and plays it from one typed command a line.
+/// Opens the scene of the build index given, 0 when none is, as Unity's Play opens the scene that
+/// is open in the editor, and plays it from one typed command a line.
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
         Scenes.Register();
-        SceneManager.LoadSceneAsync(0);
+        int scene = 0;
+        if (args.Length > 0 && (!int.TryParse(args[0], out scene) || scene < 0 || scene >= SceneManager.sceneCountInBuildSettings))
+        {
+            Console.WriteLine("no scene " + args[0] + ": the build indices are 0 to " + (SceneManager.sceneCountInBuildSettings - 1));
+            return;
+        }
+        SceneManager.LoadSceneAsync(scene);
         Engine.Frame();
 
         string line;

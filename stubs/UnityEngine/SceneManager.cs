@@ -11,6 +11,8 @@ namespace UnityEngine.SceneManagement
         private static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         private static int? pending;
 
+        public static int sceneCountInBuildSettings => builders.Count;
+
         public static void Register(int sceneBuildIndex, Action build)
         {
             builders[sceneBuildIndex] = build;
