@@ -16,6 +16,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     private static readonly Dictionary<string, Sprite> art = new Dictionary<string, Sprite>();
+    private static AudioMixerGroup output;
 
     public static void Register()
     {
@@ -57,7 +58,8 @@ public static class Scenes
     private static void MainScene()
     {
         GameObject root = Root("Main");
-        var gameSettings = Add<GameSettingsController>(Obj("GameSettings", root), new { audioMixer = new AudioMixer { name = "mixer" } });
+        output = new AudioMixerGroup { name = "Master", audioMixer = new AudioMixer { name = "mixer" } };
+        var gameSettings = Add<GameSettingsController>(Obj("GameSettings", root), new { output.audioMixer });
         var levels = Add<LevelController>(Obj("LevelData", root));
         JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "levels.json")), levels);
         foreach (LevelManager level in levels.LevelManager)
@@ -471,7 +473,7 @@ public static class Scenes
 
     private static AudioSource Sound(string name, GameObject parent)
     {
-        return Add<AudioSource>(Obj(name, parent));
+        return Add<AudioSource>(Obj(name, parent), new { outputAudioMixerGroup = output });
     }
 
     /// <summary>

@@ -432,11 +432,15 @@ public class GameTests : IDisposable
         Do("click settings-close");
         Do("click play");
         Lose();
-        Assert.Contains("[sound] knife-to-knife", Printed);
+        Assert.DoesNotContain("[sound]", Printed);
         Assert.DoesNotContain("[vibrate]", Printed);
 
         Restart();
         Assert.Equal(-80f, Volume());
+        Do("click play");
+        Lose();
+        Assert.DoesNotContain("[sound]", Printed);
+        Do("click home");
         Do("click settings");
         Assert.True(Get<Button>("vibration-on").interactable);
         Assert.False(Get<Button>("vibration-off").interactable);
@@ -446,6 +450,9 @@ public class GameTests : IDisposable
         Assert.Contains("[vibrate]", Printed);
         Assert.True(GameSettingsController.vibroActive);
         Assert.Equal(0f, Volume());
+        Do("click settings-close");
+        Do("click play");
+        Assert.Contains("[sound] pizza-hit", Printed);
     }
 
     [Fact]

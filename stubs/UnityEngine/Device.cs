@@ -84,11 +84,19 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
+    /// <summary>
+    /// Heard only while the mixer of its group has "Volume" above -80 dB, the mixer's mute.
+    /// </summary>
     public class AudioSource : Behaviour
     {
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
+
         public void Play()
         {
-            Console.WriteLine("[sound] " + gameObject.name);
+            if (outputAudioMixerGroup == null || !outputAudioMixerGroup.audioMixer.GetFloat("Volume", out float volume) || volume > -80f)
+            {
+                Console.WriteLine("[sound] " + gameObject.name);
+            }
         }
     }
 

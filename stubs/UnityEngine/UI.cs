@@ -39,4 +39,9 @@ namespace UnityEngine.Audio
             return values.TryGetValue(name, out value);
         }
     }
+
+    public class AudioMixerGroup : Object
+    {
+        public AudioMixer audioMixer;
+    }
 }
