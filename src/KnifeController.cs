@@ -28,6 +28,7 @@ public class KnifeController : MonoBehaviour
 
     [SerializeField] public bool isActive;
     [SerializeField] private int speed;
+    private bool isThrown;
 
     private void Awake()
     {
@@ -57,9 +58,11 @@ public class KnifeController : MonoBehaviour
 
     private void Update()
     {
-        // isActive makes sure only the knife waiting to be thrown reacts to a tap.
-        if(Input.GetMouseButtonDown(0) && isActive == true)
+        // isActive makes sure only the knife waiting to be thrown reacts to a tap, and isThrown
+        // that it reacts to one tap only while it flies.
+        if(Input.GetMouseButtonDown(0) && isActive == true && isThrown == false)
         {
+            isThrown = true;
             rb.AddForce(Vector2.up * speed, ForceMode2D.Impulse);
             rb.gravityScale = 1;
             knifeClickSound.Play();

@@ -69,8 +69,13 @@ public class GameTests : IDisposable
     {
         Load(1);
         Do("click play");
-        Throw();
+        Engine.Tap();
+        Engine.Frame();
+        Engine.Tap();
+        Engine.Run(0.3f);
 
+        Assert.Equal(1, PlayerController.knifeAllCount);
+        Assert.Single(Regex.Matches(Printed, "knife-click"));
         KnifeController first = Stuck().Single();
         Assert.Same(Host.Find("Pizza").transform, first.transform.parent);
         float angle = first.transform.eulerAngles.z;
