@@ -41,9 +41,11 @@ public class KnifeController : MonoBehaviour
 
         if (PlayerPrefs.HasKey("KnifeSprite"))
         {
-            // Loads the skin the shop saved under "KnifeSprite". It falls back to the default when
-            // no key is stored or the stored sprite is null.
-            knifeSprite.sprite = JsonUtility.FromJson<KnifeSprite>(PlayerPrefs.GetString("KnifeSprite")).knifeSpriteJson;
+            // Loads the skin the shop saved under "KnifeSprite" by its name, since a sprite reference
+            // is lost with the session. It falls back to the default when no key is stored or no
+            // loaded sprite has that name.
+            string knifeSpriteName = JsonUtility.FromJson<KnifeSprite>(PlayerPrefs.GetString("KnifeSprite")).knifeSpriteName;
+            knifeSprite.sprite = System.Array.Find(Resources.FindObjectsOfTypeAll<Sprite>(), s => s.name == knifeSpriteName);
 
             if(knifeSprite.sprite == null)
             {

@@ -40,12 +40,13 @@ public abstract class KnifeShopeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the sprite through JsonUtility under "KnifeSprite". KnifeController.Awake reads the
-    /// same key to pick the knife skin.
+    /// Saves the sprite through JsonUtility under "KnifeSprite", with its name, which outlives the
+    /// session. KnifeController.Awake reads the same key to pick the knife skin by that name.
     /// </summary>
     protected virtual void SaveKnifeJson(Sprite knifeSprite)
     {
         knifeSpriteJson.knifeSpriteJson = knifeSprite;
+        knifeSpriteJson.knifeSpriteName = knifeSprite.name;
         LevelNumber.knifeSprite = knifeSprite;
         PlayerPrefs.SetString("KnifeSprite", JsonUtility.ToJson(knifeSpriteJson));
         UnityEngine.Debug.Log("SAVE TO JSON");

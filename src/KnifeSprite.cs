@@ -3,4 +3,5 @@ using UnityEngine;
 public class KnifeSprite
 {
     public Sprite knifeSpriteJson;
+    public string knifeSpriteName;
 }

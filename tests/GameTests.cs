@@ -294,6 +294,10 @@ public class GameTests : IDisposable
         Do("click shop-back");
         Do("click play");
         Assert.Equal("tomato1-knife0", LevelNumber.knifeControllersInPizza.Single().GetComponent<SpriteRenderer>().sprite.name);
+
+        Restart();
+        Do("click play");
+        Assert.Equal("tomato1-knife0", LevelNumber.knifeControllersInPizza.Single().GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
@@ -584,10 +588,12 @@ public class GameTests : IDisposable
     }
 
     /// <summary>
-    /// What a new start of the app finds: only PlayerPrefs and the store's receipts are kept.
+    /// What a new start of the app finds: only PlayerPrefs and the store's receipts are kept, and
+    /// no object reference that JsonUtility wrote finds its object again.
     /// </summary>
     private static void Restart()
     {
+        ((System.Collections.IDictionary)typeof(JsonUtility).GetField("written", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         ResetStatics();
         Load(1);
     }

@@ -3,6 +3,7 @@
 // play, shake or open is printed as one line on standard output, e.g. "[sound] knife-click".
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -72,10 +73,27 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Art is not shipped: a sprite is a name.
+    /// Art is not shipped: a sprite is a name. Each one made stays loaded, as an asset does.
     /// </summary>
     public class Sprite : Object
     {
+        internal static readonly List<Sprite> loaded = new List<Sprite>();
+
+        public Sprite()
+        {
+            loaded.Add(this);
+        }
+    }
+
+    /// <summary>
+    /// The loaded assets, of which sprites are the only kind here.
+    /// </summary>
+    public static class Resources
+    {
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Sprite.loaded.OfType<T>().ToArray();
+        }
     }
 
     public class SpriteRenderer : Component
