@@ -32,6 +32,12 @@ public class GameController : MonoBehaviour
         InstatiateKnifeActionContinum += SetParamForContinius;       // Restores knife count to zero
     }
 
+    private void OnDestroy()
+    {
+        InstatiateKnifeAction -= SetParamAfterAttack;
+        InstatiateKnifeActionContinum -= SetParamForContinius;
+    }
+
 
     public void StartGame()                                          // When the game starts
     {

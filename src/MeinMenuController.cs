@@ -49,6 +49,12 @@ public class MeinMenuController : MonoBehaviour
         ContiniumGameAction += Continium;                                     // Continuing the game
     }
 
+    private void OnDestroy()
+    {
+        RestartGameAction -= RestartGamePanel;
+        ContiniumGameAction -= Continium;
+    }
+
 
 
 

@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
 
     void Awake()
     {
-        // This subscription is never removed, so each new Awake adds another handler.
+        // OnDestroy removes this subscription, so a destroyed controller gets no tomatoes.
         PlussTomatosAction += PlussTomatos;
         
         // Seeds the key with 0 on first launch so the reads below always find a value.
@@ -41,6 +41,11 @@ public class PlayerController : MonoBehaviour
         tomatosCountText.text = PlayerPrefs.GetInt("TomatosCount").ToString();
         
         ShoweResult();
+    }
+
+    void OnDestroy()
+    {
+        PlussTomatosAction -= PlussTomatos;
     }
     
    public void ShoweResult()

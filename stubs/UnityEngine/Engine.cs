@@ -259,6 +259,10 @@ namespace UnityEngine
             foreach (Component component in t.gameObject.components)
             {
                 component.destroyed = true;
+                if (component is MonoBehaviour mb && mb.awoken)
+                {
+                    Send(mb, "OnDestroy");
+                }
             }
             foreach (Transform child in t.children)
             {
