@@ -31,6 +31,8 @@ public class GoogleBanerController : MonoBehaviour
         // When ads are disabled, no banner is created or loaded.
         if (GameSettingsController.adsActive == true)
         {
+            // A new request replaces the banner that shows, so the old view goes first.
+            bannerView?.Destroy();
             bannerView = new BannerView(banerId, AdSize.Banner, AdPosition.Bottom);
             AdRequest request = new AdRequest.Builder().Build();
             bannerView.LoadAd(request);

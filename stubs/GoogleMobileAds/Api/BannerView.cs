@@ -46,5 +46,10 @@ namespace GoogleMobileAds.Api
             showing = position;
             Console.WriteLine("[banner] " + position);
         }
+
+        public void Destroy()
+        {
+            showing = null;
+        }
     }
 }
