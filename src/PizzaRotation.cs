@@ -127,9 +127,9 @@ public class PizzaRotation : MonoBehaviour
     {
         if (tomatosActive)
         {
-            // The int overload of Range excludes the upper bound. With a maximum of 4 this gives 1
-            // to 3 tomatoes, and a maximum of 1 or less always gives 1.
-            int tomatosNumber = UnityEngine.Random.Range(1, maxTomatosCount);
+            // The int overload of Range excludes the upper bound, hence the + 1. With a maximum of
+            // 4 this gives 1 to 4 tomatoes, and a maximum of 1 or less always gives 1.
+            int tomatosNumber = UnityEngine.Random.Range(1, maxTomatosCount + 1);
 
             for (int i = 0; i < tomatosNumber; i++)
             {
