@@ -82,8 +82,8 @@ public class PresentController : MonoBehaviour
 
         if (GameSettingsController.vipActive == true)
         {
-            // Integer Random.Range excludes the upper bound. VIP players get 100–179 and others
-            // get 300–539.
+            // vipActive stays true until VIP is bought (GameSettingsController.SetVip). Integer
+            // Random.Range excludes the upper bound: others get 100–179 and VIP players 300–539.
             PlayerController.PlussTomatosAction(UnityEngine.Random.Range(100,180));
         }
         else
