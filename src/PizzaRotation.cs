@@ -152,7 +152,6 @@ public class PizzaRotation : MonoBehaviour
         int rotationIndex = 0;
         float smootheSpeed = 0f;
         LevelSelection levelManager = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber];
-        int znak = 1;
         // Waits one physics step before the first motor write.
         yield return new WaitForFixedUpdate();
         while (true)
@@ -164,12 +163,6 @@ public class PizzaRotation : MonoBehaviour
             // TimeSmoothChangeSpeed 10 gives +30 on each of 10 steps spaced 0.1 s apart, so the
             // ramp lasts about 1 s. A TimeSmoothChangeSpeed of 0 divides by zero here.
             float timeToChangeSpeed = (speed - smootheSpeed) / levelManager.rotationElements[rotationIndex].TimeSmoothChangeSpeed;
-            
-                if (speed > 0f)
-                {
-                 znak = -1;
-                }
-                else { znak = 1; }
 
             if (levelManager.rotationElements[rotationIndex].SmoothChangeSpeed)
             {
