@@ -28,7 +28,6 @@ public class GameSettingsController : MonoBehaviour
         }
         else
         {
-            float volume = PlayerPrefs.GetFloat("SoundValue");
             SetSoundSettings(PlayerPrefs.GetFloat("SoundValue"));
 
         }

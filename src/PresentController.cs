@@ -77,9 +77,6 @@ public class PresentController : MonoBehaviour
         Debug.Log($"Real Subtract Time: {realsubtract}");
         Debug.Log($"Разница времни: {subtruct}");
 
-        TimeSpan zeroTimeSpan = new TimeSpan(0, 0, 0);
-        TimeSpan waitTime = new TimeSpan(5, 0, 0);
-
         if (GameSettingsController.vipActive == true)
         {
             // vipActive stays true until VIP is bought (GameSettingsController.SetVip). Integer
@@ -100,9 +97,6 @@ public class PresentController : MonoBehaviour
 
     private IEnumerator TimerForGift()
     {
-        TimeSpan timeSpan = new TimeSpan(0, 0, 0);
-        TimeSpan waitTime = new TimeSpan(5, 0, 0);
-
         while (true)
         {
             TimeSpan time = needTimeForGift.Subtract(DateTime.Now);
@@ -117,8 +111,7 @@ public class PresentController : MonoBehaviour
             else
             {
                 presentButton.interactable = false;
-                string timeString = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
-                timerText.text = timeString;
+                timerText.text = string.Format("{0:D2}:{1:D2}:{2:D2}", time.Hours, time.Minutes, time.Seconds);
                 // A realtime wait keeps the countdown moving while Time.timeScale is 0.
                 yield return new WaitForSecondsRealtime(1f);
             }
