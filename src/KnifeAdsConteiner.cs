@@ -74,8 +74,7 @@ internal class KnifeAdsConteiner : KnifeConteinerController
             yield return null;
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(reverdVideoId) as ShowAdPlacementContent;
+        var ad = Monetization.GetPlacementContent(reverdVideoId) as ShowAdPlacementContent;
 
         if (ad != null)
         {

@@ -33,8 +33,7 @@ public class UnityAdsViedo : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        ShowAdPlacementContent ad = null;
-        ad = Monetization.GetPlacementContent(videoId) as ShowAdPlacementContent;
+        var ad = Monetization.GetPlacementContent(videoId) as ShowAdPlacementContent;
 
         if (ad != null)
         {
