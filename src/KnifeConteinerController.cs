@@ -108,19 +108,19 @@ public virtual void LoadKnifeJson()
     public void BuyRandomKnife()
     {
 
-        List<KnifeShopeController> knifeList = knifeShopeControllers.ToList<KnifeShopeController>();
-        List<KnifeShopeController> randomKnifeCount = knifeList.FindAll(k => k.isSell == false);
-        if (randomKnifeCount.Count == 0)
+        List<KnifeShopeController> knifeList = knifeShopeControllers.ToList();
+        List<KnifeShopeController> notSoldKnives = knifeList.FindAll(k => k.isSell == false);
+        if (notSoldKnives.Count == 0)
         {
             return;
         }
-        int number = Random.Range(0, randomKnifeCount.Count);
+        int number = Random.Range(0, notSoldKnives.Count);
 
 
 
-        KnifeShopeController newKnifeBought = randomKnifeCount[number];
+        KnifeShopeController newKnifeBought = notSoldKnives[number];
 
-        if (randomKnifeCount != null && playerController.playerTomatosCount >= (price / 2))
+        if (playerController.playerTomatosCount >= (price / 2))
         {
             playerController.MinusTomatos(price / 2);
             // Indexes by the knife's own knifeId, which GetIdForKnife assigned from its array
