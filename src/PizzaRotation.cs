@@ -135,8 +135,8 @@ public class PizzaRotation : MonoBehaviour
             {
                 // Picks spawn points 1 through 6, so point 0 is never used and the list needs at
                 // least 7 entries. Two tomatoes can land on the same point.
-                int nubmerKnife = UnityEngine.Random.Range(1, 7);
-                GameObject nTomatoesObject = Instantiate(tomatosObject.gameObject, spaunTomatosOnPizza[nubmerKnife].transform);
+                int spawnPointIndex = UnityEngine.Random.Range(1, 7);
+                GameObject nTomatoesObject = Instantiate(tomatosObject, spaunTomatosOnPizza[spawnPointIndex]);
                 TomatosController tomatoes = nTomatoesObject.GetComponent<TomatosController>();
                 LevelNumber.TomatosList.Add(tomatoes);
             }
