@@ -37,7 +37,7 @@ public class KnifeController : MonoBehaviour
         // This is a static list, so entries stay across scene loads unless something clears it.
         LevelNumber.knifeControllersInPizza.Add(this);
         // particlesFillings must hold nine entries in the order of the PizzaType cases below.
-        particleFillingKnife = SetPizzaType(LevelNumber.PizzaType);
+        particleFillingKnife = GetParticleFilling(LevelNumber.PizzaType);
 
         if (PlayerPrefs.HasKey("KnifeSprite"))
         {
@@ -166,7 +166,7 @@ public class KnifeController : MonoBehaviour
         rb.AddForce(transform.up * -5, ForceMode2D.Impulse);
     }
 
-    private GameObject SetPizzaType(PizzaType pizzaType)
+    private GameObject GetParticleFilling(PizzaType pizzaType)
     {
         switch (pizzaType)
         {

@@ -68,7 +68,7 @@ public class PizzaRotation : MonoBehaviour
         pizzaType = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber].pizzaType;
         // The filling particle, the hit sound and the break sound all follow the pizza type, so
         // these calls must come after pizzaType is assigned.
-        particleFilling = SetPizzaType(pizzaType);
+        particleFilling = GetParticleFilling(pizzaType);
         pizzaNoweSound = GetPizzaSound(pizzaType);
         pizzaNoweDeadSound = GetPizzaDeadSound(pizzaType);
         knifeCount = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber].knifeInPizzaArray;
@@ -102,7 +102,7 @@ public class PizzaRotation : MonoBehaviour
         pizzaCollider.enabled = true;
         pizzaSprite.sprite = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber].pizzaSprite;
         pizzaType = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber].pizzaType;
-        particleFilling = SetPizzaType(pizzaType);
+        particleFilling = GetParticleFilling(pizzaType);
         pizzaNoweSound = GetPizzaSound(pizzaType);
         pizzaNoweDeadSound = GetPizzaDeadSound(pizzaType);
         knifeCount = levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections[LevelNumber.LevelSelectionNumber].knifeInPizzaArray;
@@ -284,7 +284,7 @@ public class PizzaRotation : MonoBehaviour
     /// The order of the particleFillings entries in the Inspector must match these indices, 0
     /// through 8.
     /// </summary>
-    private GameObject SetPizzaType(PizzaType pizzaType)
+    private GameObject GetParticleFilling(PizzaType pizzaType)
     {
         switch (pizzaType)
         {
