@@ -78,7 +78,7 @@ internal class KnifeAdsConteiner : KnifeConteinerController
 
         if (ad != null)
         {
-            ad.Show(GetNewLifeAfterResult);
+            ad.Show(PlusAdsCountAfterResult);
         }
     }
 
@@ -86,7 +86,7 @@ internal class KnifeAdsConteiner : KnifeConteinerController
     /// Only a finished view counts. The progress for the selected knifeId is copied into the JSON
     /// and saved.
     /// </summary>
-    void GetNewLifeAfterResult(ShowResult callbacks)
+    void PlusAdsCountAfterResult(ShowResult callbacks)
     {
         if (callbacks == ShowResult.Finished)
         {
