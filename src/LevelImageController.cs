@@ -24,8 +24,7 @@ public class LevelImageController : MonoBehaviour
         if (index % 5 == 0)
         {
             index = 0;
-            Image levelImage = levelImages.Last();                      // Turn off boss
-            levelImage.sprite = deselectLevelSprite;
+            levelImages.Last().sprite = deselectLevelSprite;            // Turn off boss
             levelImages[index].sprite = selectLevelSprite;              // We turn on the side with the first knife
             levelImages.Last().sprite = bossDeselectSprite;             // Turn off the boss
         }
@@ -44,8 +43,8 @@ public class LevelImageController : MonoBehaviour
                 levelImages[index - 1].sprite = deselectLevelSprite;    // We turn off the previous point
             }
 
-            int Mantis = levelNumber % 4;
-            Debug.LogWarning(Mantis);
+            int levelRemainder = levelNumber % 4;
+            Debug.LogWarning(levelRemainder);
         }
         Debug.LogWarning("Level " + levelNumber);
         index++;
