@@ -88,8 +88,7 @@ public class GameController : MonoBehaviour
     {
         if (levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections.Length > 1)
         {
-            int random = Random.Range(0, levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections.Length);
-            LevelNumber.LevelSelectionNumber = random;
+            LevelNumber.LevelSelectionNumber = Random.Range(0, levelController.LevelManager[LevelNumber.LevelNumberStatic].LevelSelections.Length);
         }
         else
         {
@@ -183,7 +182,7 @@ public class GameController : MonoBehaviour
         }
 
         SetSelectionLevelNumber();
-        pizzaRotation.SetColorWhenLoose();                              // Change pizza spin speed
+        pizzaRotation.SetColorWhenLoose();                              // Break the pizza apart
         yield return new WaitForSecondsRealtime(2f);
         SetAllParam();
     }
