@@ -49,7 +49,7 @@ public abstract class KnifeShopeController : MonoBehaviour
         knifeSpriteJson.knifeSpriteName = knifeSprite.name;
         LevelNumber.knifeSprite = knifeSprite;
         PlayerPrefs.SetString("KnifeSprite", JsonUtility.ToJson(knifeSpriteJson));
-        UnityEngine.Debug.Log("SAVE TO JSON");
+        Debug.Log("SAVE TO JSON");
     }
 
     protected virtual void LoadKnifeJson()

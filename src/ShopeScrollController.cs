@@ -40,7 +40,7 @@ public class ShopeScrollController : MonoBehaviour
                 continue;
             }
 
-            shopObjectPos[i] = -shopObjects[i].gameObject.transform.localPosition;
+            shopObjectPos[i] = -shopObjects[i].transform.localPosition;
         }
     }
 
