@@ -24,7 +24,6 @@ public class LevelImageController : MonoBehaviour
         if (index % 5 == 0)
         {
             index = 0;
-            levelImages.Last().sprite = deselectLevelSprite;            // Turn off boss
             levelImages[index].sprite = selectLevelSprite;              // We turn on the side with the first knife
             levelImages.Last().sprite = bossDeselectSprite;             // Turn off the boss
         }
